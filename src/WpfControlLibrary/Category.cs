@@ -1,0 +1,10 @@
+namespace WpfControlLibrary
+{
+    using System.Data.Common;
+
+    public enum Categor
+    {
+        AB,
+        CD
+    }
+}
