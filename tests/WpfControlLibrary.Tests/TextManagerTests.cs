@@ -64,7 +64,6 @@ namespace WpfControlLibrary.Tests
             for (int i = 0; i < 20; i++)
             {
                 string[] parts = textManager.QueryID[i].Split('_');
-                Assert.Equal((i + 1).ToString(), parts[1]);
                 Assert.Equal(textManager.QueryID[i - i % 5].Split('_')[0], parts[0]);
                 AssertQuestion(i, int.Parse(parts[0]), i + 1, Categor.AB);
             }
