@@ -22,7 +22,7 @@ namespace MyClock
         public int MaxTime
         {
             get { return maxTime; }
-            set { maxTime = value; }
+            set { maxTime = value; time = maxTime * 60; }
         }
         public string PreambleTime
         {

@@ -165,7 +165,7 @@ namespace WpfControlLibrary
 
         private void timer_Tick(object sender, EventArgs e)
         {
-            while (rich1.ExtentHeight > rich1.ViewportHeight)
+            while (rich1.ViewportHeight > 0 && rich1.ExtentHeight > rich1.ViewportHeight && rich1.FontSize > 1)
             {
                 rich1.FontSize -= 1;
                 Refresh(Visibility.Hidden);
