@@ -13,10 +13,10 @@ namespace WpfControlLibrary
     {
         // ПОЛЯ
         private Categor categor;
-        private int countQueryes = 20; // Число вопросов в одном билете
-        private int countTickets = 40; // Число билетов всего
-        private int countThemeableBlock = 5; // Число тематических блоков в одном билете
-        private int countThemes = 28; // Число тематических блоков всего
+        private int countQueryes = (int)ExamParameters.CountQuestions; // Число вопросов в одном билете
+        private int countTickets = (int)ExamParameters.CountTickets; // Число билетов всего
+        private int countThemeableBlock = (int)ExamParameters.CountThemeableBlock; // Число тематических блоков в одном билете
+        private int countThemes = (int)ExamParameters.CountThemes; // Число тематических блоков всего
         private List<DbDataRecord> listQuestions; // Записи вопросов
         private List<DbDataRecord> listAnswers; // Записи ответов
         private List<DbDataRecord> listQuestionsCD; // Записи вопросов ФКБД
