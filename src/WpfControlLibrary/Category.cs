@@ -1,7 +1,5 @@
 namespace WpfControlLibrary
 {
-    using System.Data.Common;
-
     public enum Categor
     {
         AB,

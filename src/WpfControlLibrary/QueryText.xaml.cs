@@ -1,14 +1,9 @@
 namespace WpfControlLibrary
 {
     using System;
-    using System.CodeDom.Compiler;
     using System.Windows;
     using System.Windows.Controls;
-    using System.Windows.Controls.Primitives;
-    using System.Windows.Ink;
     using System.Windows.Media;
-    using System.Windows.Media.Animation;
-    using System.Windows.Media.Effects;
     using System.Windows.Threading;
 
     /// <summary>
