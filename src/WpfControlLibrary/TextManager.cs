@@ -253,12 +253,12 @@ namespace WpfControlLibrary
                         // Заменяем вопросы ФКБД тематическими
                         foreach (var rec in listQuestionsCD)
                         {
-                            var items = listQuestions.Find(lst => lst["QueryID"].ToString().Trim() == rec["QueryID"].ToString().Trim());
-                            listQuestions.Remove(items);
+                            var item = listQuestions.Find(lst => lst["QueryID"].ToString().Trim() == rec["QueryID"].ToString().Trim());
+                            listQuestions.Remove(item);
                             listQuestions.Add(rec);
                             listAnswers.RemoveAll(lst => lst["QueryID"].ToString().Trim() == rec["QueryID"].ToString().Trim());
-                            var newitem = listAnswersCD.FindAll(lst => lst["QueryID"].ToString().Trim() == rec["QueryID"].ToString().Trim());
-                            listAnswers.AddRange(newitem);
+                            var newAnswers = listAnswersCD.FindAll(lst => lst["QueryID"].ToString().Trim() == rec["QueryID"].ToString().Trim());
+                            listAnswers.AddRange(newAnswers);
                         }
                     }
                 }
@@ -325,14 +325,14 @@ namespace WpfControlLibrary
                         }
                         foreach (var rec in listQuestionsCD)
                         {
-                            var items = listQuestions.Find(lst => lst["QueryID"].ToString().Trim() == rec["QueryID"].ToString().Trim());
-                            if (items != null)
+                            var item = listQuestions.Find(lst => lst["QueryID"].ToString().Trim() == rec["QueryID"].ToString().Trim());
+                            if (item != null)
                             {
-                                listQuestions.Remove(items);
+                                listQuestions.Remove(item);
                                 listQuestions.Add(rec);
                                 listAnswers.RemoveAll(lst => lst["QueryID"].ToString().Trim() == rec["QueryID"].ToString().Trim());
-                                var newitem = listAnswersCD.FindAll(lst => lst["QueryID"].ToString().Trim() == rec["QueryID"].ToString().Trim());
-                                listAnswers.AddRange(newitem);
+                                var newAnswers = listAnswersCD.FindAll(lst => lst["QueryID"].ToString().Trim() == rec["QueryID"].ToString().Trim());
+                                listAnswers.AddRange(newAnswers);
                             }
                         }
                     }
@@ -392,18 +392,18 @@ namespace WpfControlLibrary
 
             str = x["QueryID"].ToString().Trim();// 2
             str = str.Substring(0, str.IndexOf('_'));
-            int firstReverse = int.Parse(str);
+            int firstTicket = int.Parse(str);
             str = y["QueryID"].ToString().Trim();// 2
             str = str.Substring(0, str.IndexOf('_'));
-            int secondReverse = int.Parse(str);
+            int secondTicket = int.Parse(str);
 
             if (first < second)
                 return -1;
             else if (first == second)
             {
-                if (firstReverse < secondReverse)
+                if (firstTicket < secondTicket)
                     return -1;
-                else if (firstReverse == secondReverse)
+                else if (firstTicket == secondTicket)
                     return 0;
                 else
                     return 1;
@@ -427,17 +427,17 @@ namespace WpfControlLibrary
             int second = int.Parse(str);
 
             str = x["AnswerID"].ToString().Trim();
-            int firstRevers = int.Parse(str);
+            int firstAnswer = int.Parse(str);
             str = y["AnswerID"].ToString().Trim();
-            int secondRevers = int.Parse(str);
+            int secondAnswer = int.Parse(str);
 
             if (first < second)
                 return -1;
             else if (first == second)
             {
-                if (firstRevers < secondRevers)
+                if (firstAnswer < secondAnswer)
                     return -1;
-                else if (firstRevers == secondRevers)
+                else if (firstAnswer == secondAnswer)
                     return 0;
                 else
                     return 1;
